@@ -1,0 +1,269 @@
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.ComponentModel;
+
+namespace Talvoria.Scintilla
+{
+	/// <summary>
+	/// Editor click event data.
+	/// </summary>
+	public delegate void EditorClickEventHandler(object sender, EditorClickEventArgs e);
+
+	/// <summary>
+	/// Modifier bits sit above bit 16 so they can be OR-ed with a key code in the low 16 bits.
+	/// Ctrl+A is 0x41 | 0x20000 = 0x20041.
+	/// </summary>
+	[Flags]
+	public enum SciKeyModifiers
+	{
+		Shift = 1 << 16, //SCMOD_SHIFT	
+		Ctrl = 1 << 17, //SCMOD_CTRL	 
+		Alt = 1 << 18 //SCMOD_ALT	 
+	} 
+	
+	/// <summary>
+	/// The left and right margins
+	/// </summary>
+	public enum MarginStyle
+	{
+		Symbol = 0,
+		Number = 1,
+	}
+
+	/// <summary>
+	/// Font case of a text style.
+	/// </summary>
+	public enum CaseMode
+	{
+		Mixed = 0,
+		Upper = 1,
+		Lower = 2,
+	}
+
+	/// <summary>
+	/// Indentation state of a line.
+	/// </summary>
+	public enum IndentationStatus
+	{
+		None = 0,
+		BlockStart = 1,
+		BlockEnd = 2,
+		KeyWordStart = 3,
+	}
+
+	/// <summary>
+	/// Range of characters in the document.
+	/// </summary>
+	internal struct CharacterRange
+	{
+		/// <summary>
+		/// Field order mirrors the native character range and must not change.
+		/// </summary>
+		public int Min;
+		public int Max;
+	}
+	
+	/// <summary>
+	/// Predefined style numbers are set by ScintillaEditor.
+	/// All styles from 32 to 39 are interface parts of the editor.
+	/// </summary>
+	public enum PredefinedStyle
+	{
+        /// <summary>
+        /// Values are the Scintilla style numbers used as TextStyle.Number. None (-1) marks an
+        /// ordinary style whose name and number stay editable.
+        /// </summary>
+        None            = -1,
+        Default         = 32,
+        LineNumber      = 33,
+        BraceLight      = 34,
+        BraceBad        = 35,
+        ControlChar     = 36, // Used is you have your accented char in the range 128..255
+        IndentGuide     = 37, // Turned off by default
+	}
+	
+	/// <summary>
+	/// Fold levels art two part: flags and number.
+	/// </summary>
+	[Flags]
+	public enum FoldLevels
+	{
+		/// <summary>
+		/// A fold level keeps its number in the low 12 bits, starting at Base, with the flags
+		/// above. 0x2402 &amp; 0xFFF is 0x402, two levels below Base, and it carries the header
+		/// flag.
+		/// </summary>
+		Base            = 0x400, // Just number of level
+		OnWhiteSpace    = 0x1000, // Line is blank.
+		OnHeadersFlag   = 0x2000, // Folding at line is "header" or "title" line.
+		OnBoxHeader     = 0x4000, // Folding at line is "box" header
+		OnBoxFooter     = 0x8000, // Folding at line is "box" footer
+		OnFolded        = 0x10000, // Folding at line is folded at this moment.
+		OnUnindent      = 0x20000,
+	}
+
+	/// <summary>
+	/// Mask constants for fold level parts.
+	/// </summary>
+	public enum FoldLevelsMask
+	{
+		NumberMask      = 0xFFF,
+	}
+
+	/// <summary>
+	/// Draw flags to modify customize optimitial folding marker obtaining mode.
+	/// </summary>
+	[Flags]
+	public enum FoldDraws
+	{
+		Box = 1,
+		LineBeforeExpanded = 2,
+		LineBeforeFolded = 4,
+		LineAfterExpanded = 8,
+		LineAfterFolded = 16,
+		ShowLevels = 1 << 6,
+	}
+
+	/// <summary>
+	/// Types of default folding markers. In editor can be overwrited or created another.
+	/// </summary>
+	public enum FoldingMarkersType
+	{
+		FoldEnd = 25,
+		FoldMidOpened = 26,
+		FoldMidTail = 27,
+		FoldTail = 28,
+		SubFold = 29,
+		Fold = 30,
+		FoldOpen = 31,
+	}
+
+	/// <summary>
+	/// Folding parameters: draw flags and markers.
+	/// </summary>
+	[TypeConverter(typeof(IFoldingParametersConverter))]
+	public interface IFoldingParameters
+	{
+		string Name
+		{
+			get;
+		}
+
+		FoldDraws DrawFlags
+		{
+			get;
+		}
+
+		FoldingMarker this[FoldingMarkersType type]
+		{
+			get;
+		}
+	}
+
+	/// <summary>
+	/// How to highlight text that goes beyond the edge column.
+	/// </summary>
+	public enum EdgeMode
+	{
+		None = 0, // VisualEdgeNone
+		Line = 1, // VisualEdgeLine
+		Background = 2, // VisualEdgeBackground
+	}
+
+
+	/// <summary>
+	/// Set of symbols displayed in the margin for each marker number.
+	/// </summary>
+	public enum MarkStyle
+	{
+		/// <summary>
+		/// Bits 25 to 31, one for each marker number in FoldingMarkersType 25 to 31.
+		/// </summary>
+		Folding = unchecked((int)0xFE000000),	// SC_MASK_FOLDERS
+		MaxMarkers = 31, // MARKER_MAX
+
+		Circle = 0, //SC_MARK_CIRCLE
+		RoundRectangle = 1, //SC_MARK_ROUNDRECT
+		Arrow = 2, //SC_MARK_ARROW
+		SmallRectangle = 3, //SC_MARK_SMALLRECT
+		ShortArrow = 4, //SC_MARK_SHORTARROW
+		Empty = 5, //SC_MARK_EMPTY	
+
+		// Markers used for outlining column.	
+		ArrowDown = 6, //SC_MARK_ARROWDOWN
+		Minus = 7, //SC_MARK_MINUS	
+		Plus = 8, //SC_MARK_PLUS	
+
+		// Markers used for outlining column.	(http://www.scintilla.org/ScintillaDoc.html#SCI_MARKERDEFINE)	
+		VerticalLine = 9, //SC_MARK_VLINE	
+		LeftCorner = 10, //SC_MARK_LCORNER	
+		TopCorner = 11, //SC_MARK_TCORNER	
+		PlusInBox = 12, //SC_MARK_BOXPLUS	
+		PlusInBoxConnected = 13, //SC_MARK_BOXPLUSCONNECTED	
+		MinusInBox = 14, //SC_MARK_BOXMINUS	
+		MinusInBoxConnected = 15, //SC_MARK_BOXMINUSCONNECTED	
+		LeftCornerCurve = 16, //SC_MARK_LCORNERCURVE	
+		TopCornerCurve = 17, //SC_MARK_TCORNERCURVE	
+		PlusInCircle = 18, //SC_MARK_CIRCLEPLUS	
+		PlusInCircleConnected = 19, //SC_MARK_CIRCLEPLUSCONNECTED	
+		MinusInCircle = 20, //SC_MARK_CIRCLEMINUS	
+		MinusInCircleConnected = 21, //SC_MARK_CIRCLEMINUSCONNECTED	
+
+		// Invisible mark that only sets the line background colour.
+		Background = 22, //SC_MARK_BACKGROUND	
+
+		// Markers for arbitrary user operations. Disabled by default.
+		DotDotDot = 23, //SC_MARK_DOTDOTDOT	
+		Arrows = 24, //SC_MARK_ARROWS	
+		PixelMap = 25, //SC_MARK_PIXMAP	
+
+		// A character marker is a marker in the margin that displays an arbitrary ASCII
+		// character in the display font. This marker provides no with the same variations
+		// as the symbol markers, but can be used as symbols to change
+		// the display of text in the document window. 
+		// (http://www.scintilla.org/ScintillaDoc.html#CharacterMargins).
+		Char = '\x2710'// SC_MARK_CHARACTER
+	}
+
+
+	/// <summary>
+	/// Notifications that the editor sends to it's container.
+	/// </summary>
+	[Flags]
+	public enum ModificationTypes
+	{
+		/// <summary>
+		/// Flags combine in one notification. A typed character arrives as InsertText |
+		/// PerformedUser = 0x11.
+		/// </summary>
+		InsertText = 0x01,
+		DeleteText = 0x02,
+		ChangeStyle = 0x04,
+		ChangeFold = 0x08,
+		PerformedUser = 0x10, // inserting / deleting by users
+		PerformedUndo = 0x20, // inserting / deleting by undo or redo
+		PerformedRedo = 0x40,
+		LastSetInUndoRedo = 0x100,
+		ChangeMarker = 0x200, //SC_MOD_CHANGEMARKER
+		BeforeInsert = 0x400, //SC_MOD_BEFOREINSERT	 
+		BeforeDelete = 0x800, //SC_MOD_BEFOREDELETE	 
+	}
+
+	/// <summary>
+	/// Delegate for processing events by host program.
+	/// </summary>
+	public delegate void ModifiedEventHandler(object sender, ModifiedEventArgs e);
+
+	/// <summary>
+	/// Helper struct to implement WndProc callback.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct NotifyHeader
+	{
+		public IntPtr HWndFrom;
+		public uint IdFrom;
+		public uint Code;
+	}
+
+}
