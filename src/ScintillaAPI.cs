@@ -266,4 +266,166 @@ namespace Talvoria.Scintilla
 		public uint Code;
 	}
 
+	/// <summary>
+	/// Scintilla constants read by the editor.
+	/// </summary>
+	internal class ScintillaApi
+	{
+		/// <summary>
+		/// Value for a message parameter that Scintilla does not read.
+		/// </summary>
+		public const int UnusedParam = 0;
+
+		public const uint SCN_STYLENEEDED = 2000;
+		public const uint SCN_MODIFIED = 2008;
+		public const uint SCN_MARGINCLICK = 2010;
+		public const uint SCN_HOTSPOTCLICK = 2019;
+
+		private ScintillaApi()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Scintilla lexers used by the languages.
+	/// </summary>
+	public enum SciLexer
+	{
+		Container = 0, //SCLEX_CONTAINER
+		Cpp = 3, //SCLEX_CPP
+		VB = 8, //SCLEX_VB
+	}
+
+	/// <summary>
+	/// Options of TextModel.FindText.
+	/// </summary>
+	[Flags]
+	public enum SearchFlags
+	{
+		None = 0,
+		WholeWord = 2, //SCFIND_WHOLEWORD
+		MatchCase = 4, //SCFIND_MATCHCASE
+		WordStart = 0x100000, //SCFIND_WORDSTART
+		RegExp = 0x200000, //SCFIND_REGEXP
+	}
+
+	/// <summary>
+	/// Range and buffer of SCI_GETTEXTRANGE.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct TextRange
+	{
+		public CharacterRange Range;
+		public IntPtr Text;
+	}
+
+	/// <summary>
+	/// Search range, pattern and found range of SCI_FINDTEXT.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct TextToFind
+	{
+		public CharacterRange SearchRange;
+		public string SearchPattern;
+		public CharacterRange FoundText;
+	}
+
+	/// <summary>
+	/// Result of TextModel.FindText.
+	/// </summary>
+	public struct FindTextResult
+	{
+		private int _StartPosition;
+		private int _EndPosition;
+		private bool _Found;
+
+		public FindTextResult(int start, int end, bool found)
+		{
+			_StartPosition = start;
+			_EndPosition = end;
+			_Found = found;
+		}
+
+		/// <summary>
+		/// Start of the found text.
+		/// </summary>
+		public int StartPosition { get { return _StartPosition; } }
+
+		/// <summary>
+		/// End of the found text.
+		/// </summary>
+		public int EndPosition { get { return _EndPosition; } }
+
+		/// <summary>
+		/// Whether the text was found.
+		/// </summary>
+		public bool Found { get { return _Found; } }
+	}
+
+	/// <summary>
+	/// Notification that Scintilla sends to its container, with int positions.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct SCNotification
+	{
+		public NotifyHeader NotifyHeader;
+		public int Position;
+		public int Ch;
+		public int Modifiers;
+		public int ModificationType;
+		public IntPtr Text;
+		public int Length;
+		public int LinesAdded;
+		public int Message;
+		public IntPtr WParam;
+		public IntPtr LParam;
+		public int Line;
+		public int FoldLevelNow;
+		public int FoldLevelPrev;
+	}
+
+	/// <summary>
+	/// Data of the ScintillaEditor.Modified event.
+	/// </summary>
+	public class ModifiedEventArgs : EventArgs
+	{
+		private SCNotification _Notification;
+
+		internal ModifiedEventArgs(SCNotification notification)
+		{
+			_Notification = notification;
+		}
+
+		public int Position { get { return _Notification.Position; } }
+
+		public ModificationTypes ModificationType { get { return (ModificationTypes)_Notification.ModificationType; } }
+
+		public int Length { get { return _Notification.Length; } }
+
+		public int LinesAdded { get { return _Notification.LinesAdded; } }
+
+		public int Line { get { return _Notification.Line; } }
+
+		public FoldLevels FoldLevelNow { get { return (FoldLevels)_Notification.FoldLevelNow; } }
+
+		public FoldLevels FoldLevelPrev { get { return (FoldLevels)_Notification.FoldLevelPrev; } }
+	}
+
+	/// <summary>
+	/// Data of the ScintillaEditor.EditorClick event.
+	/// </summary>
+	public class EditorClickEventArgs : EventArgs
+	{
+		private int _Position;
+
+		internal EditorClickEventArgs(int position)
+		{
+			_Position = position;
+		}
+
+		/// <summary>
+		/// Position of the clicked text.
+		/// </summary>
+		public int Position { get { return _Position; } }
+	}
 }

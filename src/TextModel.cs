@@ -42,7 +42,7 @@ namespace Talvoria.Scintilla
 
 				try
 				{
-					if (_editor.SendEditor(ScintillaCommand.SCI_GETTEXT, len + 1, (int)lpStr) != 0)
+					if (_editor.SendEditor(ScintillaCommand.SCI_GETTEXT, len + 1, lpStr) != 0)
 					{
 						return Marshal.PtrToStringAnsi(lpStr);
 					}
@@ -121,7 +121,7 @@ namespace Talvoria.Scintilla
 
 			try
 			{
-				_editor.SendEditor(ScintillaCommand.SCI_GETLINE, lineNum, (int)buffer);
+				_editor.SendEditor(ScintillaCommand.SCI_GETLINE, lineNum, buffer);
 				return Marshal.PtrToStringAnsi(buffer);
 			}
 			finally
@@ -159,7 +159,7 @@ namespace Talvoria.Scintilla
 					// The struct carries the buffer pointer to the native side, which writes the
 					// text into that buffer.
 					Marshal.StructureToPtr(targetRange, targetRangePtr, false);
-					_editor.SendEditor(ScintillaCommand.SCI_GETTEXTRANGE, ScintillaApi.UnusedParam, (int)targetRangePtr);
+					_editor.SendEditor(ScintillaCommand.SCI_GETTEXTRANGE, ScintillaApi.UnusedParam, targetRangePtr);
 					TextRange outputRange = (TextRange)Marshal.PtrToStructure(targetRangePtr, typeof(TextRange));
 					return Marshal.PtrToStringAnsi(outputRange.Text);
 
@@ -257,7 +257,7 @@ namespace Talvoria.Scintilla
 
 				try
 				{
-					_Model.Editor.SendEditor(ScintillaCommand.SCI_GETSELTEXT, ScintillaApi.UnusedParam, (int)txtString);
+					_Model.Editor.SendEditor(ScintillaCommand.SCI_GETSELTEXT, ScintillaApi.UnusedParam, txtString);
 					return Marshal.PtrToStringAnsi(txtString);
 				}
 				finally
@@ -305,7 +305,7 @@ namespace Talvoria.Scintilla
 				// SCI_FINDTEXT returns -1 when nothing is found. FoundText is read back from the
 				// struct the native side filled and is meaningful only when the result reports a
 				// match.
-				int searchResultIndex = _editor.SendEditor(ScintillaCommand.SCI_FINDTEXT, (int)flags, (int)ptrTextToFind);
+				int searchResultIndex = _editor.SendEditor(ScintillaCommand.SCI_FINDTEXT, (int)flags, ptrTextToFind);
 				TextToFind next = (TextToFind)Marshal.PtrToStructure(ptrTextToFind, typeof(TextToFind));
 				return new FindTextResult(next.FoundText.Min, next.FoundText.Max, searchResultIndex != -1);
 			}
@@ -423,6 +423,32 @@ namespace Talvoria.Scintilla
 
 			_editor.Selection.Start = selStart;
 			_editor.Selection.End = selEnd;
+		}
+	}
+
+	/// <summary>
+	/// Lets the text model expand in a property grid.
+	/// </summary>
+	public class TextModelTypeConverter : ExpandableObjectConverter
+	{
+	}
+
+	/// <summary>
+	/// Edits TextModel.Text in a multi-line drop-down. The framework's MultilineStringEditor is
+	/// sealed, so this editor hands on to one.
+	/// </summary>
+	public class EditorTextEditor : UITypeEditor
+	{
+		private System.ComponentModel.Design.MultilineStringEditor _Editor = new System.ComponentModel.Design.MultilineStringEditor();
+
+		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		{
+			return _Editor.GetEditStyle(context);
+		}
+
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+			return _Editor.EditValue(context, provider, value);
 		}
 	}
 }
