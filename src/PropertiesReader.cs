@@ -16,8 +16,8 @@ namespace Talvoria.Scintilla
 
 		/// <summary>
 		/// Reads the whole stream as ASCII and then closes the reader, which also closes the
-		/// stream. Blank lines and lines that begin with '#' after trimming spaces and tabs are
-		/// skipped.
+		/// stream. Blank lines, lines that begin with '#' after trimming spaces and tabs, and lines
+		/// without '=' are skipped. A value runs from the first '=' to the end of the line.
 		/// </summary>
 		public PropertiesReader(Stream inStream)
 		{
@@ -29,9 +29,9 @@ namespace Talvoria.Scintilla
 					string s = r.ReadLine();
 					s = s.Trim(s_Spaces);
 
-					if ((s.Length != 0) && (s[0]!= s_HexSymbol))
+					if ((s.Length != 0) && (s[0]!= s_HexSymbol) && (s.IndexOf(s_EqualSymbol) >= 0))
 					{
-						string[] pair = s.Split(s_EqualSymbol);
+						string[] pair = s.Split(new char[] { s_EqualSymbol }, 2);
 						// A trailing backslash joins the following lines until an empty line or a
 						// line without one. For example, "k = a \" followed by "b" gives the value
 						// "a b".

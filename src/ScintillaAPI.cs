@@ -262,7 +262,7 @@ namespace Talvoria.Scintilla
 	internal struct NotifyHeader
 	{
 		public IntPtr HWndFrom;
-		public uint IdFrom;
+		public IntPtr IdFrom;
 		public uint Code;
 	}
 

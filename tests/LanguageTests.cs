@@ -69,7 +69,7 @@ namespace Talvoria.Scintilla.Tests
 		[Fact]
 		public void PropertiesReaderReadsListsAndCategories()
 		{
-			string text = "# comment\n\nkeywords=If Then \\\n  Else\nstyle.1=a\nstyle.1=b\nfold=1\nfold.comment=0\n";
+			string text = "# comment\n\nkeywords=If Then \\\n  Else\nstyle.1=a\nstyle.1=b\nfold=1\nfold.comment=0\nno value\nurl=a=b\n";
 			PropertiesReader reader = new PropertiesReader(new MemoryStream(Encoding.ASCII.GetBytes(text)));
 
 			Assert.Null(reader["# comment"]);
@@ -77,6 +77,7 @@ namespace Talvoria.Scintilla.Tests
 			Assert.Equal(new[] { "If", "Then", "Else" }, ToArray(reader.GetList("keywords", false)));
 			Assert.Equal("a,b", reader["style.1"]);
 			Assert.Empty(reader.GetList("keywords2", false));
+			Assert.Equal("a=b", reader["url"]);
 
 			Assert.Equal(new[] { "fold", "fold.comment" }, reader.GetPropertiesCategory("fold").AllKeys);
 		}

@@ -22,8 +22,8 @@ struct SciCharacterRange { long cpMin; long cpMax; };
 struct SciTextRange { SciCharacterRange chrg; char *lpstrText; };
 struct SciTextToFind { SciCharacterRange chrg; const char *lpstrText; SciCharacterRange chrgText; };
 
-// The library's SCNotification.
-struct NotifyHeader { void *HWndFrom; unsigned IdFrom; unsigned Code; };
+// Scintilla's notification header, with its pointer-sized id; the rest as the library reads it.
+struct NotifyHeader { void *HWndFrom; uintptr_t IdFrom; unsigned Code; };
 struct SCNotification
 {
 	NotifyHeader nmhdr;
