@@ -73,12 +73,12 @@ namespace Talvoria.Scintilla
 
 		public int SendEditor(ScintillaCommand command)
 		{
-			return SendEditor(command, 0, 0);
+			return SendEditor(command, ScintillaApi.UnusedParam, ScintillaApi.UnusedParam);
 		}
 
 		public int SendEditor(ScintillaCommand command, int wParam)
 		{
-			return SendEditor(command, wParam, 0);
+			return SendEditor(command, wParam, ScintillaApi.UnusedParam);
 		}
 
 		public int SendEditor(ScintillaCommand command, int wParam, int lParam)

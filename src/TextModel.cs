@@ -35,7 +35,7 @@ namespace Talvoria.Scintilla
 		{
 			get
 			{
-				int len = _editor.SendEditor(ScintillaCommand.SCI_GETTEXTLENGTH, 0, 0);
+				int len = _editor.SendEditor(ScintillaCommand.SCI_GETTEXTLENGTH, ScintillaApi.UnusedParam, ScintillaApi.UnusedParam);
 				// One extra byte holds the terminating zero that SCI_GETTEXT writes after the
 				// text. The bytes are read back as ANSI text.
 				IntPtr lpStr = Marshal.AllocCoTaskMem(len + 1);
@@ -73,12 +73,12 @@ namespace Talvoria.Scintilla
 		{
 			get
 			{
-				return _editor.SendEditor(ScintillaCommand.SCI_GETCODEPAGE, 0, 0);
+				return _editor.SendEditor(ScintillaCommand.SCI_GETCODEPAGE, ScintillaApi.UnusedParam, ScintillaApi.UnusedParam);
 			}
 
 			set
 			{
-				_editor.SendEditor(ScintillaCommand.SCI_SETCODEPAGE, value, 0);
+				_editor.SendEditor(ScintillaCommand.SCI_SETCODEPAGE, value, ScintillaApi.UnusedParam);
 			}
 		}
 
@@ -323,7 +323,7 @@ namespace Talvoria.Scintilla
 		{
 			get
 			{
-				return _editor.SendEditor(ScintillaCommand.SCI_GETTEXTLENGTH, 0, 0);
+				return _editor.SendEditor(ScintillaCommand.SCI_GETTEXTLENGTH, ScintillaApi.UnusedParam, ScintillaApi.UnusedParam);
 			}
 		}
 
