@@ -62,8 +62,7 @@ namespace Talvoria.Scintilla
 				// Set the document contents to string.
 				bool readOnlyTemp = _editor.ReadOnly;
 				_editor.ReadOnly = false;
-				string s = value;
-				_editor.SendEditor(ScintillaCommand.SCI_SETTEXT, ScintillaApi.UnusedParam, s);
+				_editor.SendEditor(ScintillaCommand.SCI_SETTEXT, ScintillaApi.UnusedParam, value);
 				_editor.ReadOnly = readOnlyTemp;
 			}
 		}
@@ -306,8 +305,8 @@ namespace Talvoria.Scintilla
 				// struct the native side filled and is meaningful only when the result reports a
 				// match.
 				int searchResultIndex = _editor.SendEditor(ScintillaCommand.SCI_FINDTEXT, (int)flags, ptrTextToFind);
-				TextToFind next = (TextToFind)Marshal.PtrToStructure(ptrTextToFind, typeof(TextToFind));
-				return new FindTextResult(next.FoundText.Min, next.FoundText.Max, searchResultIndex != -1);
+				TextToFind found = (TextToFind)Marshal.PtrToStructure(ptrTextToFind, typeof(TextToFind));
+				return new FindTextResult(found.FoundText.Min, found.FoundText.Max, searchResultIndex != -1);
 			}
 			finally
 			{
