@@ -10,7 +10,7 @@ namespace Talvoria.Scintilla
 	/// </summary>
 	public class PropertiesReader
 	{
-		private const char	s_HexSymbol = '#';
+		private const char	s_CommentSymbol = '#';
 		private const char	s_NextLineSymbol = '\\';
 		private const char	s_EqualSymbol = '=';
 
@@ -29,7 +29,7 @@ namespace Talvoria.Scintilla
 					string s = r.ReadLine();
 					s = s.Trim(s_Spaces);
 
-					if ((s.Length != 0) && (s[0]!= s_HexSymbol) && (s.IndexOf(s_EqualSymbol) >= 0))
+					if ((s.Length != 0) && (s[0]!= s_CommentSymbol) && (s.IndexOf(s_EqualSymbol) >= 0))
 					{
 						string[] pair = s.Split(new char[] { s_EqualSymbol }, 2);
 						// A trailing backslash joins the following lines until an empty line or a
