@@ -223,7 +223,7 @@ namespace Talvoria.Scintilla
 		// as the symbol markers, but can be used as symbols to change
 		// the display of text in the document window. 
 		// (http://www.scintilla.org/ScintillaDoc.html#CharacterMargins).
-		Char = '\x2710'// SC_MARK_CHARACTER
+		Char = 10000 // SC_MARK_CHARACTER
 	}
 
 
