@@ -35,7 +35,7 @@ namespace Talvoria.Scintilla
 		{
 			get
 			{
-				int len = _editor.SendEditor(ScintillaCommand.SCI_GETTEXTLENGTH, ScintillaApi.UnusedParam, ScintillaApi.UnusedParam);
+				int len = _editor.SendEditor(ScintillaCommand.SCI_GETTEXTLENGTH);
 				// One extra byte holds the terminating zero that SCI_GETTEXT writes after the
 				// text. The bytes are read back as ANSI text.
 				IntPtr lpStr = Marshal.AllocCoTaskMem(len + 1);
@@ -72,12 +72,12 @@ namespace Talvoria.Scintilla
 		{
 			get
 			{
-				return _editor.SendEditor(ScintillaCommand.SCI_GETCODEPAGE, ScintillaApi.UnusedParam, ScintillaApi.UnusedParam);
+				return _editor.SendEditor(ScintillaCommand.SCI_GETCODEPAGE);
 			}
 
 			set
 			{
-				_editor.SendEditor(ScintillaCommand.SCI_SETCODEPAGE, value, ScintillaApi.UnusedParam);
+				_editor.SendEditor(ScintillaCommand.SCI_SETCODEPAGE, value);
 			}
 		}
 
@@ -322,7 +322,7 @@ namespace Talvoria.Scintilla
 		{
 			get
 			{
-				return _editor.SendEditor(ScintillaCommand.SCI_GETTEXTLENGTH, ScintillaApi.UnusedParam, ScintillaApi.UnusedParam);
+				return _editor.SendEditor(ScintillaCommand.SCI_GETTEXTLENGTH);
 			}
 		}
 
